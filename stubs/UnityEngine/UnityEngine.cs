@@ -128,11 +128,11 @@ namespace UnityEngine
     /// <summary>The host's side: runs frames of the active scene's scripts, 60 a second.</summary>
     public static class Engine
     {
-        internal class Routine { public MonoBehaviour owner; public IEnumerator body; public int frame; public float until; }
+        internal class Routine { public MonoBehaviour owner; public IEnumerator body; public int frame; public double until; }
 
         static readonly List<Routine> routines = new List<Routine>();
         static int frameCount;
-        static float scaledClock;
+        static double scaledClock;
 
         public static void Run(float seconds)
         {
