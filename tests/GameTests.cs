@@ -24,12 +24,18 @@ public class GameTests
         Engine.Frame();
     }
 
-    /// <summary>Chooses the character (none when null), decides, and waits past the 2-second start.</summary>
-    static GameObject Play(string character = "Kimo")
+    /// <summary>Loads the stage, clicks the character (none when null) and decides.</summary>
+    static void Choose(string character)
     {
         Load("TestStage");
         if (character != null) Find(character).SendMessage("OnClickPointer");
         Find("CharSelect").SendMessage("SearchSelectCharacter");
+    }
+
+    /// <summary>Chooses Kimo and waits past the 2-second start.</summary>
+    static GameObject Play()
+    {
+        Choose("Kimo");
         Engine.Run(2.1f);
         return Find("Player");
     }
@@ -76,9 +82,7 @@ public class GameTests
     [InlineData(null, "Ikuchimu art")]
     public void ChosenCharacterSpawnsAndTheGameUnpausesTwoSecondsLater(string character, string art)
     {
-        Load("TestStage");
-        if (character != null) Find(character).SendMessage("OnClickPointer");
-        Find("CharSelect").SendMessage("SearchSelectCharacter");
+        Choose(character);
         Engine.Run(1.9f);
         var player = Find("Player");
         Assert.Equal(0, Time.timeScale);
