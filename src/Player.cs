@@ -77,8 +77,8 @@ public class Player : MonoBehaviour
                 var deltaAngle = 30.0f / frameNum;
                 var transform = this.transform;
                 var angles = transform.eulerAngles;
-                // eulerAngles reads back in 0–360, so a negative tilt shows as near 360 and is
-                // snapped to 45 here.
+                // eulerAngles reads back in 0–360, so a tilt just below 0 is taken as negative.
+                if (angles.z > 180.0f) angles.z -= 360.0f;
                 if (angles.z >= 45.0f)
                 {
                     angles.z = 45.0f;
@@ -95,6 +95,7 @@ public class Player : MonoBehaviour
                 var deltaAngle = 30.0f / frameNum;
                 var transform = this.transform;
                 var angles = transform.eulerAngles;
+                if (angles.z > 180.0f) angles.z -= 360.0f;
                 if (angles.z <= 0.0f)
                 {
                     angles.z = 0.0f;
