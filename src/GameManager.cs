@@ -90,7 +90,7 @@ public class GameManager : MonoBehaviour
 
         charaName = chariUI.GetComponent<CharSeleUIParent>().GetSelectCharacterName();
 
-        // Started every frame, but isSearchb lets only the first run spawn anything.
+        // Started every frame, but isSearch lets only the first run spawn anything.
         StartCoroutine("isSearchAndInstantiate");
 
         // Unscaled time, because timeScale is still 0 here.
@@ -191,9 +191,9 @@ public class GameManager : MonoBehaviour
 
     IEnumerator isSearchAndInstantiate()
     {
-        if (isSearchb == true)
+        if (isSearch == true)
         {
-            isSearchb = false;
+            isSearch = false;
 
             //カメラ宣言
             GameObject camera;
@@ -218,6 +218,6 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// One-shot guards: spawn the player once, and reset the timer once.
     /// </summary>
-    bool isSearchb = true;
+    bool isSearch = true;
     bool isStart = true;
 }
