@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class CharSeleUIParent : MonoBehaviour
 {
-    private GameObject[] chariUIs;
+    private GameObject[] charaUIs;
     private int childsNum;
     private string childName;
     private bool isSelect;
@@ -13,11 +13,11 @@ public class CharSeleUIParent : MonoBehaviour
     {
         isSelect = false;
         childsNum = transform.childCount;
-        chariUIs = new GameObject[childsNum];
+        charaUIs = new GameObject[childsNum];
 
         for (int i = 0; i < childsNum; i++)
         {
-            chariUIs[i] = transform.GetChild(i).gameObject;
+            charaUIs[i] = transform.GetChild(i).gameObject;
         }
     }
 
@@ -34,7 +34,7 @@ public class CharSeleUIParent : MonoBehaviour
     {
         for (int i = 0; i < childsNum; i++)
         {
-            childName = chariUIs[i].GetComponent<CharSeleUI>().GetName();
+            childName = charaUIs[i].GetComponent<CharSeleUI>().GetName();
             // If no child was clicked, childName ends as the last child's null.
             if (childName != null) break;
         }

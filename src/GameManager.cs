@@ -29,7 +29,7 @@ public class GameManager : MonoBehaviour
     //==================================================================
 
     //キャラクター選択用
-    GameObject chariUI;
+    GameObject charaUI;
 
     //時間
     float currentTime = 0f;
@@ -65,7 +65,7 @@ public class GameManager : MonoBehaviour
 
         // Must be found before the selection UI deactivates itself, since Find skips inactive
         // objects.
-        chariUI = GameObject.Find("CharSelect");
+        charaUI = GameObject.Find("CharSelect");
 
         //ゲームが始まると同時に止める
         Time.timeScale = 0f;
@@ -86,9 +86,9 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void StartGame()
     {
-        if (chariUI.GetComponent<CharSeleUIParent>().GetIsSelect() == false) return;
+        if (charaUI.GetComponent<CharSeleUIParent>().GetIsSelect() == false) return;
 
-        charaName = chariUI.GetComponent<CharSeleUIParent>().GetSelectCharacterName();
+        charaName = charaUI.GetComponent<CharSeleUIParent>().GetSelectCharacterName();
 
         // Started every frame, but isSearch lets only the first run spawn anything.
         StartCoroutine("isSearchAndInstantiate");
