@@ -18,7 +18,7 @@ public class Player : MonoBehaviour
     //オートスクロールの判定
     bool autoScroll = true;
 
-    //流球ぎをした判定
+    //通り過ぎをした判定
     bool isGoal;
 
     //しんだことの判定
@@ -121,7 +121,7 @@ public class Player : MonoBehaviour
         }
         else
         {
-            //流球ぎをしているならば、位置を変えない
+            //通り過ぎをしているならば、位置を変えない
             if (isGoal == true) return;
 
             // Knockback is applied in only one physics step after scrolling stops.
